@@ -1,0 +1,24 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using Dalrazo.Bd.Modelos;
+using Dalrazo.Inyecciones.Atributos;
+using Dalrazo.EF.Servicios;
+
+namespace Dalrazo.Tareas.Repositorios.Contextos.Configuraciones.Sqlite
+{
+    /// <summary>
+    /// Registered as a singleton configurator of Contexto. It applies only when the active database
+    /// provider is SQLite.
+    /// </summary>
+    [Servicio(typeof(IConfiguradorDeContextoBd<Contexto>), ServiceLifetime.Singleton)]
+    public class ConfiguracionDeTarea : ConfiguradorDeContextoBd<Contexto, Modelos.Tarea>
+    {
+        /// <summary>
+        /// Table name for the SQLite mapping. It must match the one in the Oracle configuration so
+        /// both providers use the same table.
+        /// </summary>
+        public const string TABLA = "TAREAS";
+
+        public override ControladorBD Controlador => ControladorBD.Sqlite;
+    }
+}
