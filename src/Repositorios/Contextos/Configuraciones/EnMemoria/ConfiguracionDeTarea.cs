@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Dalrazo.Bd.Modelos;
 using Dalrazo.EF.Servicios;
 using Dalrazo.Inyecciones.Atributos;
@@ -20,4 +21,13 @@ public class ConfiguracionDeTarea
 
     /// <inheritdoc/>
     public override ControladorBD Controlador => ControladorBD.MemoriaRam;
+
+    /// <summary>
+    /// Mapea la fila a la tabla TABLA, con la clave Cod generada al añadir.
+    /// </summary>
+    protected override void Configura(EntityTypeBuilder<Modelos.Tarea> p_entidad)
+    {
+        p_entidad.ToTable(TABLA).HasKey(p => p.Cod);
+        p_entidad.Property(p => p.Cod).ValueGeneratedOnAdd();
+    }
 }

@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Microsoft.Extensions.DependencyInjection;
 using Dalrazo.Bd.Modelos;
 using Dalrazo.Inyecciones.Atributos;
@@ -20,5 +21,14 @@ namespace Dalrazo.Tareas.Repositorios.Contextos.Configuraciones.Sqlite
         public const string TABLA = "TAREAS";
 
         public override ControladorBD Controlador => ControladorBD.Sqlite;
+
+        /// <summary>
+        /// Mapea la fila a la tabla TABLA, con la clave Cod generada al añadir.
+        /// </summary>
+        protected override void Configura(EntityTypeBuilder<Modelos.Tarea> p_entidad)
+        {
+            p_entidad.ToTable(TABLA).HasKey(p => p.Cod);
+            p_entidad.Property(p => p.Cod).ValueGeneratedOnAdd();
+        }
     }
 }

@@ -1,0 +1,61 @@
+using Dalrazo.Filtros;
+using Dalrazo.Inyecciones;
+using Dalrazo.Tareas.Modelos;
+using Dalrazo.Tareas.Repositorios;
+using Dalrazo.Tareas.Repositorios.Contextos;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using System.Text.Json;
+
+namespace Dalrazo.Tareas.Pruebas;
+
+public class RepositorioTareasPruebas
+{
+    [Theory]
+    [InlineData("Sqlite")]
+    [InlineData("MemoriaRam")]
+    public void GuardaModificaLeeListaYEliminaTareas(string p_controlador)
+    {
+        using var v_conexion = new SqliteConnection("Data Source=:memory:");
+        v_conexion.Open();
+        // Registro como lo hace un back end: los configuradores [Servicio], Contexto y DbContext resuelto a él.
+        var v_servicios = new ServiceCollection();
+        v_servicios.AñadeServicios(typeof(Contexto).Assembly);
+        v_servicios.AddDbContext<Contexto>(p_opciones =>
+        {
+            if (p_controlador == "Sqlite") p_opciones.UseSqlite(v_conexion);
+            else p_opciones.UseInMemoryDatabase(Guid.NewGuid().ToString());
+        });
+        v_servicios.AddScoped<DbContext>(p_proveedor => p_proveedor.GetRequiredService<Contexto>());
+        v_servicios.AddSingleton(new JsonSerializerOptions(JsonSerializerDefaults.Web));
+        v_servicios.AddScoped<IRepositorioTareas, RepositorioTareas>();
+        using ServiceProvider v_proveedor = v_servicios.BuildServiceProvider();
+        using IServiceScope v_scope = v_proveedor.CreateScope();
+        v_scope.ServiceProvider.GetRequiredService<Contexto>().Database.EnsureCreated();
+        IRepositorioTareas v_repositorio = v_scope.ServiceProvider.GetRequiredService<IRepositorioTareas>();
+
+        long[] v_cods = Enumerable.Range(1, 3)
+            .Select(i => v_repositorio.CreaTarea(new TareaBase<int[], int>($"Tarea {i}", [i], EstadoDeTarea.Pendiente, null, null, 0, null)).Cod)
+            .ToArray();
+        foreach (long v_cod in new[] { v_cods[0], v_cods[2] })
+        {
+            v_repositorio.ModificaTarea(v_cod, new TareaBase<int[], int>("Fallida", [v_cod.GetHashCode()], EstadoDeTarea.Fallida, null, null, 7,
+                new ErrorDeTarea { Mensaje = "Mal", Codigo = "01" }));
+        }
+
+        Tarea<int[], int> v_tipada = v_repositorio.DameTarea<int[], int>(v_cods[0]);
+        Assert.Equal(("Fallida", EstadoDeTarea.Fallida, 7, "01"), (v_tipada.Descripcion, v_tipada.Estado, v_tipada.Resultado, v_tipada.Error?.Codigo));
+        Assert.Equal([(int)v_cods[0]], v_tipada.Datos);
+        Assert.Equal($"[{v_cods[1]}]", JsonSerializer.Serialize(v_repositorio.DameTarea(v_cods[1]).Datos));
+        Assert.Null(v_repositorio.DameTarea(v_cods[1]).Error);
+
+        // Las dos fallidas, de mayor a menor Cod, en páginas de una: la segunda página es la primera tarea.
+        Tarea<object, object>[] v_pagina = v_repositorio.DameTareas(new Condicion("Estado == 21"), new Ordenacion("Cod desc"), 2, 1);
+        Assert.Equal([v_cods[0]], v_pagina.Select(p => p.Cod));
+
+        v_repositorio.EliminaTarea(v_cods[1]);
+        Assert.Null(v_repositorio.DameTarea(v_cods[1]));
+        Assert.Equal(2, v_repositorio.DameTareas(null, null, null, null).Length);
+    }
+}

@@ -1,0 +1,5 @@
+-- Table read by the stand-in for PARAM_PKG.DAME_PARAM (stubs/Dalrazo.Bd.cs).
+CREATE TABLE PARAMETROS (
+    NOMBRE VARCHAR(100) NOT NULL PRIMARY KEY,
+    VALOR VARCHAR(4000)
+);
