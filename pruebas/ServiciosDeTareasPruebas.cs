@@ -39,9 +39,10 @@ public class ServiciosDeTareasPruebas
         HttpClient v_cliente = v_anfitrion.CreateClient();
 
         // La primera se ejecuta, la segunda ocupa el único hueco y la tercera no cabe.
-        await v_anfitrion.LanzaSuma(v_cliente, 1, 2, 3);
-        await v_anfitrion.LanzaSuma(v_cliente, 1, 2, 3);
-        Tarea<int[], int> v_tercera = await v_anfitrion.LanzaSuma(v_cliente, 1, 2, 3);
+        int[] v_numeros = Enumerable.Range(1, 10).ToArray();
+        await v_anfitrion.LanzaSuma(v_cliente, v_numeros);
+        await v_anfitrion.LanzaSuma(v_cliente, v_numeros);
+        Tarea<int[], int> v_tercera = await v_anfitrion.LanzaSuma(v_cliente, v_numeros);
 
         Assert.Equal(EstadoDeTarea.Descartada, (await v_anfitrion.EsperaFinal(v_cliente, v_tercera.Cod)).Estado);
     }
