@@ -40,7 +40,7 @@ public class RepositorioTareasPruebas
             .ToArray();
         foreach (long v_cod in new[] { v_cods[0], v_cods[2] })
         {
-            v_repositorio.ModificaTarea(v_cod, new TareaBase<int[], int>("Fallida", [v_cod.GetHashCode()], EstadoDeTarea.Fallida, null, null, 7,
+            v_repositorio.ModificaTarea(v_cod, new TareaBase<int[], int>("Fallida", [(int)v_cod], EstadoDeTarea.Fallida, null, null, 7,
                 new ErrorDeTarea { Mensaje = "Mal", Codigo = "01" }));
         }
 
