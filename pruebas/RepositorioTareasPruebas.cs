@@ -33,29 +33,36 @@ public class RepositorioTareasPruebas
         using ServiceProvider v_proveedor = v_servicios.BuildServiceProvider();
         using IServiceScope v_scope = v_proveedor.CreateScope();
         v_scope.ServiceProvider.GetRequiredService<Contexto>().Database.EnsureCreated();
-        IRepositorioTareas v_repositorio = v_scope.ServiceProvider.GetRequiredService<IRepositorioTareas>();
+        GuardaModificaLeeListaYElimina(v_scope.ServiceProvider.GetRequiredService<IRepositorioTareas>());
+    }
 
+    /// <summary>
+    /// Crea tres tareas, modifica dos, las lee con y sin tipos, lista una página filtrada y ordenada y elimina una.
+    /// </summary>
+    internal static long[] GuardaModificaLeeListaYElimina(IRepositorioTareas p_repositorio)
+    {
         long[] v_cods = Enumerable.Range(1, 3)
-            .Select(i => v_repositorio.CreaTarea(new TareaBase<int[], int>($"Tarea {i}", [i], EstadoDeTarea.Pendiente, null, null, 0, null)).Cod)
+            .Select(i => p_repositorio.CreaTarea(new TareaBase<int[], int>($"Tarea {i}", [i], EstadoDeTarea.Pendiente, null, null, 0, null)).Cod)
             .ToArray();
         foreach (long v_cod in new[] { v_cods[0], v_cods[2] })
         {
-            v_repositorio.ModificaTarea(v_cod, new TareaBase<int[], int>("Fallida", [(int)v_cod], EstadoDeTarea.Fallida, null, null, 7,
+            p_repositorio.ModificaTarea(v_cod, new TareaBase<int[], int>("Fallida", [(int)v_cod], EstadoDeTarea.Fallida, null, null, 7,
                 new ErrorDeTarea { Mensaje = "Mal", Codigo = "01" }));
         }
 
-        Tarea<int[], int> v_tipada = v_repositorio.DameTarea<int[], int>(v_cods[0]);
+        Tarea<int[], int> v_tipada = p_repositorio.DameTarea<int[], int>(v_cods[0]);
         Assert.Equal(("Fallida", EstadoDeTarea.Fallida, 7, "01"), (v_tipada.Descripcion, v_tipada.Estado, v_tipada.Resultado, v_tipada.Error?.Codigo));
         Assert.Equal([(int)v_cods[0]], v_tipada.Datos);
-        Assert.Equal($"[{v_cods[1]}]", JsonSerializer.Serialize(v_repositorio.DameTarea(v_cods[1]).Datos));
-        Assert.Null(v_repositorio.DameTarea(v_cods[1]).Error);
+        Assert.Equal($"[{v_cods[1]}]", JsonSerializer.Serialize(p_repositorio.DameTarea(v_cods[1]).Datos));
+        Assert.Null(p_repositorio.DameTarea(v_cods[1]).Error);
 
         // Las dos fallidas, de mayor a menor Cod, en páginas de una: la segunda página es la primera tarea.
-        Tarea<object, object>[] v_pagina = v_repositorio.DameTareas(new Condicion("Estado == 21"), new Ordenacion("Cod desc"), 2, 1);
+        Tarea<object, object>[] v_pagina = p_repositorio.DameTareas(new Condicion("Estado == 21"), new Ordenacion("Cod desc"), 2, 1);
         Assert.Equal([v_cods[0]], v_pagina.Select(p => p.Cod));
 
-        v_repositorio.EliminaTarea(v_cods[1]);
-        Assert.Null(v_repositorio.DameTarea(v_cods[1]));
-        Assert.Equal(2, v_repositorio.DameTareas(null, null, null, null).Length);
+        p_repositorio.EliminaTarea(v_cods[1]);
+        Assert.Null(p_repositorio.DameTarea(v_cods[1]));
+        Assert.Equal(2, p_repositorio.DameTareas(null, null, null, null).Length);
+        return v_cods;
     }
 }
