@@ -37,7 +37,7 @@ public class RepositorioTareasPruebas
     }
 
     /// <summary>
-    /// Crea tres tareas, modifica dos, las lee con y sin tipos, lista una página filtrada y ordenada y elimina una.
+    /// Crea tres tareas, modifica dos, las lee con y sin tipos, lista una página filtrada y ordenada, vuelve una a Pendiente y elimina otra.
     /// </summary>
     internal static long[] GuardaModificaLeeListaYElimina(IRepositorioTareas p_repositorio)
     {
@@ -59,6 +59,10 @@ public class RepositorioTareasPruebas
         // Las dos fallidas, de mayor a menor Cod, en páginas de una: la segunda página es la primera tarea.
         Tarea<object, object>[] v_pagina = p_repositorio.DameTareas(new Condicion("Estado == 21"), new Ordenacion("Cod desc"), 2, 1);
         Assert.Equal([v_cods[0]], v_pagina.Select(p => p.Cod));
+
+        // Volver a Pendiente sin datos ni error borra lo guardado.
+        p_repositorio.ModificaTarea(v_cods[2], new TareaBase<int[], int>("Otra vez", null!, EstadoDeTarea.Pendiente, null, null, 0, null));
+        Assert.True(p_repositorio.DameTarea<int[], int>(v_cods[2]) is { Estado: EstadoDeTarea.Pendiente, Datos: null, Error: null });
 
         p_repositorio.EliminaTarea(v_cods[1]);
         Assert.Null(p_repositorio.DameTarea(v_cods[1]));

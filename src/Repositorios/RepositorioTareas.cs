@@ -185,13 +185,13 @@ namespace Dalrazo.Tareas.Repositorios
         }
 
         /// <summary>
-        /// Attach marks the stub Unchanged, so only properties assigned afterwards are saved as
-        /// modified. Fecha_creacion is never touched and keeps its stored value.
+        /// Attach marks the stub Unchanged; then every property but Fecha_creacion is marked
+        /// modified and saved. Fecha_creacion is never touched and keeps its stored value.
         /// </summary>
         public void ModificaTarea<D, R>(long p_tarea_cod, Modelos.TareaBase<D, R> p_cuerpo)
         {
-            // Only Cod is set before Attach. Assigning the other fields after Attach is what lets
-            // change tracking flag them for the UPDATE.
+            // Only Cod is set before Attach. A field set to its default (null, Pendiente) equals the
+            // stub's snapshot, so the fields are marked modified below rather than by change tracking.
             var v_tarea = new Contextos.Modelos.Tarea { Cod = p_tarea_cod };
             var v_entidad = contexto.Attach(v_tarea);
 
@@ -207,6 +207,8 @@ namespace Dalrazo.Tareas.Repositorios
             v_tarea.Cod_error = p_cuerpo.Error?.Codigo;
             v_tarea.Detalle_error = p_cuerpo.Error?.Detalle;
 
+            v_entidad.State = EntityState.Modified;
+            v_entidad.Property(p_tarea => p_tarea.Fecha_creacion).IsModified = false;
             contexto.SaveChanges();
             v_entidad.State = EntityState.Detached;
         }
@@ -226,6 +228,8 @@ namespace Dalrazo.Tareas.Repositorios
             v_tarea.Cod_error = p_cuerpo.Error?.Codigo;
             v_tarea.Detalle_error = p_cuerpo.Error?.Detalle;
 
+            v_entidad.State = EntityState.Modified;
+            v_entidad.Property(p_tarea => p_tarea.Fecha_creacion).IsModified = false;
             await contexto.SaveChangesAsync();
             v_entidad.State = EntityState.Detached;
         }

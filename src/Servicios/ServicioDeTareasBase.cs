@@ -45,7 +45,7 @@ public abstract class ServicioDeTareasBase : BackgroundService, IServicioDeTarea
 
 		// These flags are computed once here, so the deferred function does not inspect the return
 		// type again.
-		bool v_tieneResultado = p_delegado.Method.ReturnType.IsAssignableTo(typeof(ValueTask<R>)) || p_delegado.Method.ReturnType.IsAssignableTo(typeof(Task<R>));
+		bool v_tieneResultado = p_delegado.Method.ReturnType.IsAssignableTo(typeof(ValueTask<R>)) || (p_delegado.Method.ReturnType.IsAssignableTo(typeof(Task)) && p_delegado.Method.ReturnType.GetProperty(nameof(Task<R>.Result))?.PropertyType.IsAssignableTo(typeof(R)) == true);
 		bool v_esValueTask = p_delegado.Method.ReturnType.IsAssignableTo(typeof(ValueTask<R>)) || p_delegado.Method.ReturnType.IsAssignableTo(typeof(ValueTask));
 
 		if (p_delegado.Method.GetParameters().Any(p=>p.ParameterType.IsAssignableTo(typeof(CancellationToken))) == false)
@@ -155,7 +155,8 @@ public abstract class ServicioDeTareasBase : BackgroundService, IServicioDeTarea
 				{
 					if (p_tieneResultado)
 					{
-						v_resultado = await (Task<R>)v_tarea!;
+						await (Task)v_tarea!;
+						v_resultado = (R?)v_tarea.GetType().GetProperty(nameof(Task<R>.Result))!.GetValue(v_tarea);
 					}
 					else
 					{
