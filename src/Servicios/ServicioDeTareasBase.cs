@@ -218,7 +218,7 @@ public abstract class ServicioDeTareasBase : BackgroundService, IServicioDeTarea
 				p_tarea.Error = new()
 				{
 					Mensaje = ex.Message,
-					Codigo = "00",
+					Codigo = TareaFallidaException.ErrorInesperado,
 					Detalle = ex.StackTrace
 				};
 				if (p_guardado is not IServicioDeTareas.Guardado.SinGuardado)
