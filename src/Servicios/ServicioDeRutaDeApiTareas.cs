@@ -31,14 +31,14 @@ public class ServicioDeRutaDeApiTareas
 
 		return unidadDeTrabajo.Ejecuta(() =>
 		{
-			string pkg = Param_pkg.DAME_PARAM(unidadDeTrabajo.Transaccion, opciones.NombreParametroUrl);
+			string v_url = Param_pkg.DAME_PARAM(unidadDeTrabajo.Transaccion, opciones.NombreParametroUrl);
 
-			if (pkg.EndsWith("/"))
+			if (v_url.EndsWith("/"))
 			{
-				pkg = pkg[..^1];
+				v_url = v_url[..^1];
 			}
 
-			return pkg;
+			return v_url;
 		});
 	}
 }
