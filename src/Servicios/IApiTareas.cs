@@ -39,12 +39,12 @@ public interface IApiTareas : IRepositorioTareas
 	/// </summary>
 	[Get("/tareas")]
 	[Headers("Connection: keep-alive", "accept: application/json")]
-	internal IObservable<ApiResponse<Tarea<object, object>[]>> DameTareasObsevable([Query]Seleccion seleccion);
+	internal IObservable<ApiResponse<Tarea<object, object>[]>> DameTareasObservable([Query]Seleccion seleccion);
 	[Get("/tareas")]
 	[Headers("Connection: keep-alive", "accept: application/json")]
 	public Task<Tarea<object, object>[]> DameTareasAsync([Query]Seleccion seleccion);
 	public Tarea<object, object>[] DameTareas([Query]Seleccion seleccion) => Observador<Tarea<object, object>[]>
-		.DameResultado(DameTareasObsevable(seleccion));
+		.DameResultado(DameTareasObservable(seleccion));
 
 	/// <summary>
 	/// Filter and order travel as the ToString() text of Condicion and Ordenacion, so the server
@@ -69,12 +69,12 @@ public interface IApiTareas : IRepositorioTareas
 
 	[Post("/tareas")]
 	[Headers("Connection: keep-alive", "Content-Type: application/json", "Accept: application/json")]
-	internal IObservable<ApiResponse<Tarea<D, R>>> CreaTareaObsevable<D, R>([Body]TareaBase<D, R> p_cuerpo);
+	internal IObservable<ApiResponse<Tarea<D, R>>> CreaTareaObservable<D, R>([Body]TareaBase<D, R> p_cuerpo);
 	[Post("/tareas")]
 	[Headers("Connection: keep-alive", "Content-Type: application/json", "accept: application/json")]
 	public Task<Tarea<D, R>> CreaTareaAsync<D, R>([Body]TareaBase<D, R> p_cuerpo);
 	public Tarea<D, R> CreaTarea<D, R>(TareaBase<D, R> p_cuerpo) => Observador<Tarea<D, R>>
-		.DameResultado(CreaTareaObsevable(p_cuerpo));
+		.DameResultado(CreaTareaObservable(p_cuerpo));
 
 	Tarea<D, R> IRepositorioTareas.CreaTarea<D, R>(TareaBase<D, R> p_cuerpo) => CreaTarea(p_cuerpo);
 	Task<Tarea<D, R>> IRepositorioTareas.CreaTareaAsync<D, R>(TareaBase<D, R> p_cuerpo) => CreaTareaAsync(p_cuerpo);
@@ -86,12 +86,12 @@ public interface IApiTareas : IRepositorioTareas
 	/// </summary>
 	[Put("/tareas/{tarea_cod}")]
 	[Headers("Connection: keep-alive", "Content-Type: application/json", "accept: application/json")]
-	internal IObservable<ApiResponse<string>> ModificaTareaObsevable<D, R>([AliasAs("tarea_cod")]long p_tarea_cod, [Body]TareaBase<D, R> p_cuerpo);
+	internal IObservable<ApiResponse<string>> ModificaTareaObservable<D, R>([AliasAs("tarea_cod")]long p_tarea_cod, [Body]TareaBase<D, R> p_cuerpo);
 	[Put("/tareas/{tarea_cod}")]
 	[Headers("Connection: keep-alive", "Content-Type: application/json", "accept: application/json")]
 	public Task ModificaTareaAsync<D, R>([AliasAs("tarea_cod")]long p_tarea_cod, [Body]TareaBase<D, R> p_cuerpo);
 	public void ModificaTarea<D, R>(long p_tarea_cod, TareaBase<D, R> p_cuerpo) => Observador<string>
-		.DameResultado(ModificaTareaObsevable(p_tarea_cod, p_cuerpo));
+		.DameResultado(ModificaTareaObservable(p_tarea_cod, p_cuerpo));
 
 	void IRepositorioTareas.ModificaTarea<D, R>(long p_tarea_cod, TareaBase<D, R> p_cuerpo) => ModificaTarea(p_tarea_cod, p_cuerpo);
 	Task IRepositorioTareas.ModificaTareaAsync<D, R>(long p_tarea_cod, TareaBase<D, R> p_cuerpo) => ModificaTareaAsync(p_tarea_cod, p_cuerpo);
@@ -103,12 +103,12 @@ public interface IApiTareas : IRepositorioTareas
 	/// </summary>
 	[Get("/tareas/{tarea_cod}")]
 	[Headers("Connection: keep-alive", "accept: application/json")]
-	internal IObservable<ApiResponse<Tarea<object, object>>> DameTareaObsevable([AliasAs("tarea_cod")]long p_tarea_cod);
+	internal IObservable<ApiResponse<Tarea<object, object>>> DameTareaObservable([AliasAs("tarea_cod")]long p_tarea_cod);
 	[Get("/tareas/{tarea_cod}")]
 	[Headers("Connection: keep-alive", "accept: application/json")]
 	public Task<Tarea<object, object>> DameTareaAsync([AliasAs("tarea_cod")]long p_tarea_cod);
 	public Tarea<object, object> DameTarea(long p_tarea_cod) => Observador<Tarea<object, object>>
-		.DameResultado(DameTareaObsevable(p_tarea_cod));
+		.DameResultado(DameTareaObservable(p_tarea_cod));
 
 	Tarea<object, object> IRepositorioTareas.DameTarea(long p_tarea_cod) => DameTarea(p_tarea_cod);
 	Task<Tarea<object, object>> IRepositorioTareas.DameTareaAsync(long p_tarea_cod) => DameTareaAsync(p_tarea_cod);
@@ -116,12 +116,12 @@ public interface IApiTareas : IRepositorioTareas
 
 	[Get("/tareas/{tarea_cod}")]
 	[Headers("Connection: keep-alive", "accept: application/json")]
-	internal IObservable<ApiResponse<Tarea<D, R>>> DameTareaObsevable<D, R>([AliasAs("tarea_cod")]long p_tarea_cod);
+	internal IObservable<ApiResponse<Tarea<D, R>>> DameTareaObservable<D, R>([AliasAs("tarea_cod")]long p_tarea_cod);
 	[Get("/tareas/{tarea_cod}")]
 	[Headers("Connection: keep-alive", "accept: application/json")]
 	public Task<Tarea<D, R>> DameTareaAsync<D, R>([AliasAs("tarea_cod")]long p_tarea_cod);
 	public Tarea<D, R> DameTarea<D, R>(long p_tarea_cod) => Observador<Tarea<D, R>>
-		.DameResultado(DameTareaObsevable<D, R>(p_tarea_cod));
+		.DameResultado(DameTareaObservable<D, R>(p_tarea_cod));
 
 	Tarea<D, R> IRepositorioTareas.DameTarea<D, R>(long p_tarea_cod) => DameTarea<D, R>(p_tarea_cod);
 	Task<Tarea<D, R>> IRepositorioTareas.DameTareaAsync<D, R>(long p_tarea_cod) => DameTareaAsync<D, R>(p_tarea_cod);
